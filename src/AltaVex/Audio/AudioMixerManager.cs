@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.UI;
+
+namespace AltaVex.Audio
+{
+    /// <summary>
+    /// Each volume setter takes a single float, so it can be bound to a slider's value event.
+    /// </summary>
+    public class AudioMixerManager : MonoBehaviour
+    {
+        [SerializeField] private AudioMixer audioMixer;
+
+        public void SetMasterVolume(float volume)
+        {
+        }
+        public void SetMusicVolume(float volume)
+        {
+        }
+
+        public void SetSoundVolume(float volume)
+        {
+        }
+    }
+}

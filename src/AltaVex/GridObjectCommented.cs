@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace AltaVex {
+    /// <summary>
+    /// Empty component with no behaviour.
+    /// </summary>
+    public class GridObjectCommented : MonoBehaviour {
+    }
+}
