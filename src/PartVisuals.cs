@@ -42,7 +42,7 @@ public class PartVisuals : MonoBehaviour
     {
         // The pick animation plays only while the game is running; otherwise it is switched off
         // while the selection stays.
-        if (e == GameState.Running && selected)
+        if (e == GameState.Playing && selected)
         {
             animator.SetBool("Picked", true);
         }

@@ -1,5 +1,4 @@
 using System;
-using AltaVex.Grid;
 using AltaVex.Logic;
 using AltaVex.Parts;
 using UnityEngine;

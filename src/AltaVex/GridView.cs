@@ -1,6 +1,5 @@
 using System;
 using AltaVex.Connectors;
-using AltaVex.Design;
 using AltaVex.Utility;
 using UnityEngine;
 using UnityEngine.EventSystems;

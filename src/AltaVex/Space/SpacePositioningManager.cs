@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using AltaVex.Logic;
 using AltaVex.Utility;
+using AltaVex.Voxels;
 
 namespace AltaVex.Space
 {

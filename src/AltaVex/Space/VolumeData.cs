@@ -1,4 +1,5 @@
 using System;
+using AltaVex.Voxels;
 using UnityEngine;
 
 namespace AltaVex.Space
