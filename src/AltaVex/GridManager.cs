@@ -6,6 +6,7 @@ namespace AltaVex
     /// <summary>
     /// This class represents the gameobject of one independent grid
     /// </summary>
+    [DefaultExecutionOrder(100)]
     public class GridManager : MonoBehaviour
     {
         [SerializeField]

@@ -71,9 +71,7 @@ namespace AltaVex {
         }
 
         public void Increment(PartSO item) {
-            // Counters are keyed by PartID but looked up here by the asset name; an unmatched key
-            // throws KeyNotFoundException.
-            Counter counter = counters[item.name];
+            Counter counter = counters[item.PartID];
             counter.Increment();
 
             // A part leaves the available list once its placed count reaches its stock.
@@ -83,7 +81,7 @@ namespace AltaVex {
         }
 
         public void Decrement(PartSO item) {
-            Counter counter = counters[item.name];
+            Counter counter = counters[item.PartID];
 
             // Checked before decrementing: a part that was at its limit becomes available again.
             if (counter.IsMax) {

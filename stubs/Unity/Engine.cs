@@ -57,7 +57,10 @@ namespace UnityEngine
             if (!initialized)
             {
                 initialized = true;
-                foreach (var method in AppDomain.CurrentDomain.GetAssemblies().SelectMany(SafeTypes)
+                // Only the assemblies built on the engine carry its initializers.
+                foreach (var method in AppDomain.CurrentDomain.GetAssemblies()
+                    .Where(a => a.GetReferencedAssemblies().Any(n => n.Name == typeof(Engine).Assembly.GetName().Name))
+                    .SelectMany(SafeTypes)
                     .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                     .Where(m => m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>() != null))
                     method.Invoke(null, null);
@@ -146,13 +149,12 @@ namespace UnityEngine
                 var m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
                     null, Type.EmptyTypes, null);
                 if (m == null) continue;
+                // As the engine does, an exception in a message is logged and the frame goes on.
                 try { m.Invoke(b, null); }
-                catch (TargetInvocationException e) { ExceptionDispatchInfoThrow(e.InnerException); }
+                catch (TargetInvocationException e) { Debug.LogError($"{e.InnerException.GetType().Name} in {b.GetType().Name}.{message}: {e.InnerException.Message}\n{e.InnerException.StackTrace}"); }
                 return;
             }
         }
-
-        static void ExceptionDispatchInfoThrow(Exception e) => System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e).Throw();
 
         internal static void ScheduleDestroy(Object obj, float delay)
         {
@@ -348,9 +350,11 @@ namespace UnityEngine
             return new JsonSerializerOptions { WriteIndented = indented, TypeInfoResolver = resolver, IncludeFields = true };
         }
 
+#pragma warning disable SYSLIB0050 // the engine honours [NonSerialized]
         internal static bool IsSerialized(FieldInfo f) =>
-            !f.IsStatic && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType) &&
+            !f.IsStatic && (f.Attributes & FieldAttributes.NotSerialized) == 0 && !typeof(Delegate).IsAssignableFrom(f.FieldType) &&
             (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null || f.GetCustomAttribute<SerializeReference>() != null);
+#pragma warning restore SYSLIB0050
 
         static void FieldsOnly(JsonTypeInfo info)
         {

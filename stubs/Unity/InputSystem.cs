@@ -284,7 +284,8 @@ namespace UnityEngine.InputSystem
         public static InputControl Find(string name) =>
             InputSystem.controls.Values.FirstOrDefault(c => c.path == name || c.name == name);
 
-        public static IEnumerable<string> ControlNames => InputSystem.controls.Values.Select(c => c.name);
+        /// <summary>A device's control by its path, made when no binding has made it yet.</summary>
+        public static InputControl Device(string path) => InputSystem.Control(path);
 
         public static void Set(InputControl control, Vector2 value)
         {

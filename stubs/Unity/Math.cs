@@ -25,9 +25,12 @@ namespace UnityEngine
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-        public static int RoundToInt(float f) => (int)Math.Round(f);
+        public static int FloorToInt(float f) => ToInt(Math.Floor(f));
+        public static int CeilToInt(float f) => ToInt(Math.Ceiling(f));
+        public static int RoundToInt(float f) => ToInt(Math.Round(f));
+
+        // As the engine's native conversion: NaN and values out of range become int.MinValue.
+        static int ToInt(double d) => double.IsNaN(d) || d >= 2147483648.0 || d < -2147483648.0 ? int.MinValue : (int)d;
         public static float Round(float f) => (float)Math.Round(f);
         public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
