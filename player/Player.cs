@@ -212,6 +212,7 @@ namespace AltaVex.Player
         {
             var parts = new List<string> { go.name };
             if (!UnderCanvas(go)) parts.Add(V(go.transform.position));
+            if (go.transform.localEulerAngles != Vector3.zero) parts.Add($"turned={V(go.transform.localEulerAngles)}");
             foreach (var c in go.GetComponents<Component>()) parts.AddRange(Describe(c));
             sb.AppendLine(new string(' ', depth * 2) + string.Join(" ", parts));
             foreach (var child in Children(go)) Print(sb, child, depth + 1);

@@ -41,7 +41,6 @@ namespace AltaVex.Player
             var eventSystem = new GameObject("EventSystem");
             eventSystem.AddComponent<EventSystem>();
             var inputModule = eventSystem.AddComponent<InputSystemUIInputModule>();
-            Make<InputManager>("InputManager").Set("inputModuleUI", inputModule);
 
             var cameraTarget = Make<CameraController>("CameraTarget");
             cameraTarget.transform.eulerAngles = new Vector3(45, 0, 0);
@@ -81,7 +80,7 @@ namespace AltaVex.Player
             var presets = new List<PresetButtonUI>();
             foreach (var (x, z) in new[] { (10, 10), (20, 16) })
                 presets.Add(Button($"Preset{x}x{z}", editorPanel).gameObject.AddComponent<PresetButtonUI>().Set("sizeX", x).Set("sizeZ", z));
-            TrySet(sizeSetter, "presetButtons", presets.ToArray());
+            sizeSetter.Set("presetButtons", presets.ToArray());
 
             var generatorPanel = Panel("GeneratorPanel", canvas, GameState.Generator);
             var seed = Make<SeedUI>("Seed", generatorPanel)
@@ -107,12 +106,10 @@ namespace AltaVex.Player
             Make<UIManager>("UIManager", canvas).Set("gameManager", gameManager).Set("sizeUI", sizeSetter)
                 .Set("partsSetUI", partsSets).Set("rotationUI", rotation).Set("colorUI", colour).Set("partSelectUI", partSelect)
                 .Set("cursorManager", cursor).Set("seedUI", seed).Set("runLengthUI", runLength).Set("generateUI", generate);
-        }
 
-        /// <summary>Sets a field the game's code may declare; a missing one is left alone.</summary>
-        static void TrySet(object target, string field, object value)
-        {
-            try { target.Set(field, value); } catch (MissingFieldException) { }
+            // Made last, so the UI's Unselectors have let go of a clicked button before its Update
+            // gates the shortcuts on the selection.
+            Make<InputManager>("InputManager").Set("inputModuleUI", inputModule);
         }
 
         static T Make<T>(string name, GameObject parent = null) where T : Component

@@ -16,6 +16,7 @@ public class SizeSetterUI : SizeUI
     [SerializeField] private SetterUI SetterZ;
 
     [SerializeField] private Button setSizeButton;
+    [SerializeField] private PresetButtonUI[] presetButtons;
 
     public Vector3Int Size
     {
@@ -35,6 +36,16 @@ public class SizeSetterUI : SizeUI
         SetterX.SetRange(SizeXMin, SizeXMax);
         SetterY.SetRange(SizeYMin, SizeYMax);
         SetterZ.SetRange(SizeZMin, SizeZMax);
+
+        // A preset only fills the X and Z setters; the size is still asked for with the Set button.
+        foreach (PresetButtonUI presetButton in presetButtons)
+        {
+            presetButton.OnPresetButtonClick += (object o, PresetButtonUI.OnPresetButtonClickEventArgs e) =>
+            {
+                SetterX.Value = e.sizeX;
+                SetterZ.Value = e.sizeZ;
+            };
+        }
 
         // Listeners get the size only when the button is pressed, not on each edit.
         setSizeButton.onClick.AddListener(() =>
