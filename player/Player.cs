@@ -204,6 +204,10 @@ namespace AltaVex.Player
                 sb.AppendLine($"time scale: {F(Time.timeScale)}, fixed step: {F(Time.fixedDeltaTime)}");
                 var transposer = GameObject.Find("VirtualCamera")?.GetComponent<CinemachineTransposer>();
                 if (transposer != null) sb.AppendLine($"camera offset: {V(transposer.m_FollowOffset)}");
+                var mixer = (UnityEngine.Audio.AudioMixer)GameObject.Find("AudioMixerManager")?.GetComponent<Audio.AudioMixerManager>().Get("audioMixer");
+                if (mixer != null)
+                    sb.AppendLine("mixer: " + string.Join(", ", new[] { "MasterVolume", "MusicVolume", "SoundVolume" }
+                        .Select(p => $"{p}={(mixer.GetFloat(p, out float db) ? F(db) : "unset")}")));
             }
             return sb.ToString();
         }

@@ -18,6 +18,7 @@ public class InputActions
     private readonly InputAction m_Camera_HoldZoom;
     private readonly InputAction m_Camera_Move;
     private readonly InputAction m_Camera_Rotate;
+    private readonly InputAction m_Camera_Zoom;
 
     // Interaction
     private readonly InputActionMap m_Interaction;
@@ -48,6 +49,9 @@ public class InputActions
         m_Camera_HoldZoom = Hold(m_Camera, "HoldZoom", "<Keyboard>/leftCtrl");
         m_Camera_Move = Vector(m_Camera, "Move", "<Keyboard>/w", "<Keyboard>/s", "<Keyboard>/a", "<Keyboard>/d");
         m_Camera_Rotate = Vector(m_Camera, "Rotate", "<Keyboard>/upArrow", "<Keyboard>/downArrow", "<Keyboard>/leftArrow", "<Keyboard>/rightArrow");
+        // Positive zooms out: the follow distance grows.
+        m_Camera_Zoom = m_Camera.AddAction("Zoom", InputActionType.Value);
+        m_Camera_Zoom.AddCompositeBinding("1DAxis").With("Negative", "<Keyboard>/q").With("Positive", "<Keyboard>/e");
 
         m_Interaction = asset.AddActionMap("Interaction");
         m_Interaction_RightClick = Button(m_Interaction, "RightClick", "<Mouse>/rightButton");
@@ -106,6 +110,7 @@ public class InputActions
         public InputAction HoldZoom => m_Wrapper.m_Camera_HoldZoom;
         public InputAction Move => m_Wrapper.m_Camera_Move;
         public InputAction Rotate => m_Wrapper.m_Camera_Rotate;
+        public InputAction Zoom => m_Wrapper.m_Camera_Zoom;
         public void Enable() => m_Wrapper.m_Camera.Enable();
         public void Disable() => m_Wrapper.m_Camera.Disable();
     }

@@ -298,7 +298,7 @@ public class InputManager : MonoBehaviour
     {
         get
         {
-            return 0;
+            return inputActions.Camera.Zoom.ReadValue<float>();
         }
     }
 }

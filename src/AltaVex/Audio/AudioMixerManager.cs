@@ -13,13 +13,16 @@ namespace AltaVex.Audio
 
         public void SetMasterVolume(float volume)
         {
+            audioMixer.SetFloat("MasterVolume", volume);
         }
         public void SetMusicVolume(float volume)
         {
+            audioMixer.SetFloat("MusicVolume", volume);
         }
 
         public void SetSoundVolume(float volume)
         {
+            audioMixer.SetFloat("SoundVolume", volume);
         }
     }
 }
