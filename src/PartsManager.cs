@@ -23,6 +23,9 @@ public class PartsManager : MonoBehaviour
 
     private void Awake()
     {
+        jsonDataService = new JsonDataService();
+        defaultPartsSets = LoadPartsSets(jsonDataService, defaultSetsPath);
+        customPartsSets = LoadPartsSets(jsonDataService, customSetsPath);
     }
 
     /// <summary>
