@@ -21,6 +21,8 @@ namespace AltaVex.Player
     public class Player
     {
         public Assets Assets { get; }
+        /// <summary>What the scene's load and first frame printed.</summary>
+        public string StartLog { get; }
         private static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 
         /// <summary>Builds the assets and the scene, loads it and runs its first frame.</summary>
@@ -29,7 +31,7 @@ namespace AltaVex.Player
             Engine.Clear();
             Assets = new Assets();
             Scene.Build(Assets);
-            Capture(() =>
+            StartLog = Capture(() =>
             {
                 Engine.LoadScene();
                 Engine.Frame();
