@@ -88,9 +88,11 @@ namespace AltaVex.Generator
                 if (value != maxPossibleRunLength)
                 {
                     maxPossibleRunLength = value;
-                    // Changing a bound also resets the chosen value to that bound, which keeps the
-                    // chosen range inside the possible one.
+                    // Changing a bound also resets the chosen value to that bound, and a chosen
+                    // minimum above the new maximum comes down to it, which keeps the chosen range
+                    // inside the possible one.
                     maxRunLength = maxPossibleRunLength;
+                    minRunLength = Math.Min(minRunLength, maxPossibleRunLength);
                 }
             }
         }
