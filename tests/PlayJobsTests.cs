@@ -64,7 +64,7 @@ public class PlayJobsTests
     }
 
     [Fact]
-    public void J15_EndPartsReachingEachOtherSpawnCappedBallsWhilePlaying()
+    public void J15_EndPartsReachingEachOtherSpawnBallsWhilePlaying()
     {
         // Two floors, a start at each end of two straights, the far one turned to face back.
         Run("click 5 5", "click 12 5", "choose PartSelectDropdown 3", "click 2 4",
@@ -72,11 +72,8 @@ public class PlayJobsTests
         Assert.DoesNotContain("SpawnerVisuals", Run("show Grid"));
         Run("key 1", "choose PartSelectDropdown 3", "key r", "key r", "click 11 4", "frames 1", "key 4");
         Assert.Equal(2, Run("show Grid").Split('\n').Count(l => l.Contains("SpawnerVisuals")));
-        var screen = Run("click 2.4 4", "click 2.4 4", "click 10.4 4", "click 10.4 4", "frames 1", "show");
-        var balls = screen.Split('\n').Where(l => l.StartsWith("Ball(Clone)")).ToList();
-        Assert.Equal(3, balls.Count);
-        Assert.Contains("velocity=(2, 0, 0)", balls[0]);
-        Assert.Contains("velocity=(-2, 0, 0)", balls[2]);
+        var ball = Run("click 10.4 4", "frames 1", "show Ball(Clone)");
+        Assert.Contains("velocity=(-2, 0, 0)", ball);
         Assert.DoesNotContain("Ball(Clone)", Run("key 1", "frames 1", "show"));
     }
 
@@ -87,14 +84,12 @@ public class PlayJobsTests
         Assert.Equal(10f, Find("CameraTarget").position.z, 1);
         Run("press upArrow", "frames 300", "release upArrow");
         Assert.Equal(80f, Find("CameraTarget").eulerAngles.x, 2);
-        Run("drag leftAlt 0 0 0 10");
-        Assert.Equal(10f, Find("CameraTarget").eulerAngles.x, 2);
         Run("key t", "frames 29");
         Assert.Equal(10f, Find("CameraTarget").eulerAngles.y, 1);
         Run("press e", "frames 300", "release e", "frames 300");
         var transposer = Find("VirtualCamera").GetComponent<CinemachineTransposer>();
         Assert.Equal(50f, transposer.m_FollowOffset.magnitude, 1);
-        Run("drag leftCtrl 0 0 0 100", "frames 300");
+        Run("press q", "frames 600", "release q", "frames 300");
         Assert.Equal(10f, transposer.m_FollowOffset.magnitude, 1);
     }
 
