@@ -97,11 +97,7 @@ namespace AltaVex {
             }
         }
 
-        /// <summary>
-        /// This auto-property is separate from the serialized isStatic field that the movement code
-        /// reads.
-        /// </summary>
-        public bool IsStatic { get; set; }
+        public bool IsStatic { get => isStatic; set => isStatic = value; }
         public bool IsMoving 
         { 
             get { return isMoving; } 
