@@ -195,7 +195,8 @@ namespace AltaVex.Player
             IEnumerable<GameObject> roots = Engine.Roots.Where(r => r.activeInHierarchy);
             if (name != null)
             {
-                var found = GameObject.Find(name);
+                // A named object is shown even where a hidden panel holds it, marked as such.
+                var found = GameObject.Find(name) ?? Engine.SceneObjects().FirstOrDefault(g => g.name == name);
                 if (found == null) return $"no object named {name}\n";
                 roots = new[] { found };
             }
@@ -216,7 +217,7 @@ namespace AltaVex.Player
 
         static void Print(StringBuilder sb, GameObject go, int depth)
         {
-            var parts = new List<string> { go.name };
+            var parts = new List<string> { go.activeInHierarchy ? go.name : go.name + " (hidden)" };
             if (!UnderCanvas(go)) parts.Add(V(go.transform.position));
             if (go.transform.localEulerAngles != Vector3.zero) parts.Add($"turned={V(go.transform.localEulerAngles)}");
             foreach (var c in go.GetComponents<Component>()) parts.AddRange(Describe(c));

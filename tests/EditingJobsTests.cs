@@ -21,10 +21,10 @@ public class EditingJobsTests
         Assert.Contains("Ghost (1.6, 0, 1.6)", Run("point 5 5", "show Ghost"));
         Assert.Equal("buildingCursor", Cursor.current.name);
         Run("click 5 5", "point 5.5 5");
-        Assert.Contains("no object named Ghost", Run("show Ghost"));
+        Assert.Contains("Ghost (hidden)", Run("show Ghost"));
         Assert.Equal("cannotBuildCursor", Cursor.current.name);
         Run("point 18 5", "point 40 40");
-        Assert.Contains("no object named Ghost", Run("show Ghost"));
+        Assert.Contains("Ghost (hidden)", Run("show Ghost"));
     }
 
     [Fact]

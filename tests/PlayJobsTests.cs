@@ -25,7 +25,7 @@ public class PlayJobsTests
         Assert.Contains("PlayingButton colour=#FFC800", Run("key tab", "show PlayingButton"));
         Assert.Contains("PlacingButton colour=#FFC800", Run("key 2", "key tab", "show PlacingButton"));
         Assert.Contains("SeedToggle", Run("ui GeneratorButton", "show GeneratorPanel"));
-        Assert.Contains("no object named EditorPanel", Run("show EditorPanel"));
+        Assert.Contains("EditorPanel (hidden)", Run("show EditorPanel"));
         screen = Run("key 3", "ui GeneratorButton", "ui EditorModeButton", "show");
         Assert.Contains("SelectingButton colour=#FFC800", screen);
         Assert.Contains("EditorModeButton colour=#FFC800", screen);

@@ -7,7 +7,8 @@ public class StartTests
     [Fact]
     public void J1_StartShowsTheGridsSetPartsSizesRotationAndNormalCursor()
     {
-        var screen = new Player().Execute("show");
+        var player = new Player();
+        var screen = player.Execute("show");
         Assert.Contains("PlacingButton colour=#FFC800", screen);
         Assert.Contains("RemovingButton colour=#FFFFFF", screen);
         Assert.Contains("PartsSetsDropdown options=[ | Starter | Unlimited] value=1", screen);
@@ -18,5 +19,7 @@ public class StartTests
         Assert.Contains("RotationButtonText text=\"Rotation: 0\"", screen);
         Assert.Contains("cursor: normalCursor", screen);
         Assert.DoesNotContain("Ghost", screen);
+        Assert.Contains("RunLengthMinSlider (hidden) slider=2..10 value=2", player.Execute("show RunLengthMinSlider"));
+        Assert.Contains("RunLengthMaxSlider (hidden) slider=2..10 value=10", player.Execute("show RunLengthMaxSlider"));
     }
 }
