@@ -58,27 +58,16 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
         public IReadOnlyDictionary<string, bool> Bools => bools;
     }
 
-    public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
+    public enum ForceMode { VelocityChange }
 
     /// <summary>Keeps its velocity; there is no simulation.</summary>
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1f;
-
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            switch (mode)
-            {
-                case ForceMode.VelocityChange: velocity += force; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force * Time.fixedDeltaTime / (mode == ForceMode.Force ? mass : 1f); break;
-            }
-        }
+        public void AddForce(Vector3 force, ForceMode mode) => velocity += force;
     }
 
     public class AudioClip : Object

@@ -299,7 +299,7 @@ namespace UnityEngine.InputSystem
         {
             if (down && control.path.StartsWith("<Mouse>/") && Enum.TryParse(control.name.Replace("Button", ""), true, out PointerEventData.InputButton button))
                 presses.Add(button);
-            Set(control, down ? Vector2.one : Vector2.zero);
+            Set(control, down ? new Vector2(1, 0) : Vector2.zero);
         }
 
         public static void PointRay(Ray pointerRay) { ray = pointerRay; hoveredUI = null; pointerMoves++; }
