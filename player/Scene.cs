@@ -45,7 +45,6 @@ namespace AltaVex.Player
             var cameraTarget = Make<CameraController>("CameraTarget");
             cameraTarget.transform.eulerAngles = new Vector3(45, 0, 0);
             var virtualCamera = Make<CinemachineVirtualCamera>("VirtualCamera");
-            virtualCamera.Follow = cameraTarget.transform;
             virtualCamera.gameObject.AddComponent<CinemachineTransposer>().m_FollowOffset = new Vector3(0, 20, -20);
             cameraTarget.Set("cinemachineVirtualCamera", virtualCamera);
 
