@@ -85,10 +85,7 @@ namespace UnityEngine
         public void Play() => isPlaying = clip != null;
     }
 
-    public class TextMesh : Component
-    {
-        public string text;
-    }
+    public class TextMesh : Component { }
 
     /// <summary>Nothing is drawn in a player.</summary>
     public static class Gizmos

@@ -3,28 +3,18 @@
 // events. `InputHost` is the stand-in's own face to the host program, which changes the controls.
 // Own code, written from the game's callers.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.EventSystems;
-using UnityEngine.InputSystem.Utilities;
 
 namespace UnityEngine.InputSystem.Utilities
 {
-    public readonly struct ReadOnlyArray<T> : IEnumerable<T>
-    {
-        private readonly IList<T> items;
-        public ReadOnlyArray(IList<T> items) { this.items = items; }
-        public int Count => items.Count;
-        public T this[int index] => items[index];
-        public IEnumerator<T> GetEnumerator() => items.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-    }
+    public readonly struct ReadOnlyArray<T> { }
 }
 
 namespace UnityEngine.InputSystem
 {
-    public enum InputActionType { Value, Button, PassThrough }
+    public enum InputActionType { Value, Button }
 
     /// <summary>A key, button or vector control; its value is kept as a vector.</summary>
     public class InputControl
@@ -84,8 +74,6 @@ namespace UnityEngine.InputSystem
         internal readonly List<InputAction> list = new List<InputAction>();
         public string name { get; }
         public InputActionAsset asset { get; internal set; }
-        public bool enabled => list.Any(a => a.enabled);
-        public ReadOnlyArray<InputAction> actions => new ReadOnlyArray<InputAction>(list);
         public InputActionMap(string name) { this.name = name; }
         public void Enable() { foreach (var a in list) a.Enable(); }
         public void Disable() { foreach (var a in list) a.Disable(); }
