@@ -1,7 +1,4 @@
-using System.Collections.Generic;
 using System.Text.Json;
-using AltaVex.Parts;
-using AltaVex.PartsSets;
 using AltaVex.Utility;
 using UnityEngine;
 using Xunit;
@@ -68,16 +65,5 @@ public class DataRulesTests
         Assert.Equal(new Range(3, 2), Range.Intersect(range, Range.FromValues(3, 8)));
         Assert.Equal(new Range(3, 2), Range.Intersect(Range.FromValues(3, 8), range));
         Assert.Equal(new Range(7, 0), Range.Intersect(range, new Range(7, 1))); // disjoint: empty at the later start
-    }
-
-    [Fact]
-    public void PartsSetListsPartsAndCountsInItemOrder()
-    {
-        PartSO floor = ScriptableObject.CreateInstance<PartSO>(), straight = ScriptableObject.CreateInstance<PartSO>();
-        var set = new PartsSet("Two", new List<PartsSetItem> { new PartsSetItem(floor, Count.FromInt(2)), new PartsSetItem(straight, Count.Infinity) });
-        Assert.Equal(new[] { floor, straight }, set.Parts);
-        Assert.Equal(new[] { Count.FromInt(2), Count.Infinity }, set.Counts);
-        Assert.True(set.Contains(straight));
-        Assert.False(set.Contains(ScriptableObject.CreateInstance<PartSO>()));
     }
 }

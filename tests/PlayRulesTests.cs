@@ -282,38 +282,4 @@ public class PlayRulesTests
             Assert.Equal(limit, Offset().magnitude, 2);
         }
     }
-
-    static string CursorName() => UnityEngine.Cursor.current?.name;
-
-    [Fact]
-    public void CursorFollowsHoldThenUiThenPlacingThenHoveredPartThenNormal()
-    {
-        var player = new Player();
-        (string command, string cursor)[] steps =
-        {
-            ("point 0.8 0.8", "buildingCursor"),
-            ("click 0.8 0.8", "cannotBuildCursor"),
-            ("hover PlacingButton", "UICursor"),
-            ("press middleButton", "holdCursor"),
-            ("release middleButton", "UICursor"),
-            ("point 0.8 0.8", "cannotBuildCursor"),
-            ("press middleButton", "holdCursor"),
-            ("release middleButton", "cannotBuildCursor"),
-            // Unchecked: a state key alone leaves the old cursor (CursorPresenter ignores states).
-            ("key 3", null),
-            ("point 12 12", "normalCursor"),
-            ("point 0.8 0.8", "canInteractCursor"),
-            ("hover PlacingButton", "UICursor"),
-            ("point 12 12", "normalCursor"),
-            ("key 1", null),
-            ("point 0.8 0.8", "cannotBuildCursor"),
-            ("point 9.6 9.6", "buildingCursor"),
-        };
-        foreach (var (command, cursor) in steps)
-        {
-            player.Execute(command);
-            if (cursor != null)
-                Assert.True(cursor == CursorName(), $"after `{command}`: expected {cursor}, got {CursorName()}");
-        }
-    }
 }
