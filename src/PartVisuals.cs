@@ -40,6 +40,11 @@ public class PartVisuals : MonoBehaviour
 
     private void HandleGameStateChanged(object sender, GameState e)
     {
+        if (animator == null)
+        {
+            return;
+        }
+
         // The pick animation plays only while the game is running; otherwise it is switched off
         // while the selection stays.
         if (e == GameState.Playing && selected)
@@ -78,8 +83,7 @@ public class PartVisuals : MonoBehaviour
     public void Select()
     {
         selected = true;
-        // Animator can be missing, as for ghosts; HandleGameStateChanged calls it without this
-        // check.
+        // Animator can be missing, as for ghosts.
         if (animator != null)
         {
             animator.SetBool("Picked", true);

@@ -63,7 +63,7 @@ public class PieceSetManager
     public int GetRunBlocksPlacedCount()
     {
         int placedCount = 0;
-        foreach (GardevelPartSOold gardevelPartSO in availableRunBlocks)
+        foreach (GardevelPartSOold gardevelPartSO in blocksCounts.Keys.Where(block => block.IsRunBlock()))
         {
             placedCount += blocksCounts[gardevelPartSO];
         }
@@ -98,7 +98,7 @@ public class PieceSetManager
         {
             // Checked before the decrement: a part at its limit goes back into the available list
             // as it drops below.
-            if(!CanAddPiece(gardevelPartSO)) availableRunBlocks.Add(gardevelPartSO);
+            if(!CanAddPiece(gardevelPartSO) && gardevelPartSO.IsRunBlock()) availableRunBlocks.Add(gardevelPartSO);
             blocksCounts[gardevelPartSO]--;
         }
     }

@@ -371,8 +371,8 @@ public class RunGenerationSystem
 
     private Dir RandomDirection()
     {
-        // Range(0, 3) yields 0 to 2 only, so three of the four rotations of East are possible.
-        return DirMethods.RotateTimes(Dir.East, Random.Range(0, 3));
+        // Range(0, 4) yields 0 to 3, so any of the four rotations of East is possible.
+        return DirMethods.RotateTimes(Dir.East, Random.Range(0, 4));
     }
 
     private Vector3Int RandomPosition(Vector2Int rangeX, Vector2Int rangeZ)

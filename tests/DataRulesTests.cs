@@ -64,6 +64,8 @@ public class DataRulesTests
         Assert.False(range.Contains(new Range(4, 2)));
         Assert.Equal(new Range(3, 2), Range.Intersect(range, Range.FromValues(3, 8)));
         Assert.Equal(new Range(3, 2), Range.Intersect(Range.FromValues(3, 8), range));
+        Assert.Equal(new Range(3, 1), Range.Intersect(range, new Range(3, 1))); // one inside the other
+        Assert.Equal(new Range(3, 1), Range.Intersect(new Range(3, 1), range));
         Assert.Equal(new Range(7, 0), Range.Intersect(range, new Range(7, 1))); // disjoint: empty at the later start
     }
 }

@@ -25,6 +25,14 @@ public class EditingJobsTests
         Assert.Equal("cannotBuildCursor", Cursor.current.name);
         Run("point 18 5", "point 40 40");
         Assert.Contains("Ghost (hidden)", Run("show Ghost"));
+
+        var ghost = Ghost.Instance.GetComponent<GridObject>();
+        int started = 0, stopped = 0;
+        ghost.StartedMoving += (_, _) => started++;
+        ghost.StoppedMoving += (_, _) => stopped++;
+        Run("point 18 10", "point 18 5", "frames 120");
+        Assert.False(ghost.IsMoving); // glided to the new cell and stopped
+        Assert.Equal((1, 1), (started, stopped));
     }
 
     [Fact]
@@ -112,6 +120,8 @@ public class EditingJobsTests
         Assert.Contains("value=3", Run("scroll -1", "show PartSelectDropdown"));
         Assert.Contains("value=2", Run("key b", "show PartSelectDropdown"));
         Assert.Contains("value=3", Run("scroll 1", "show PartSelectDropdown"));
+        GameManager.Instance.SelectionManager.Part = new Assets().Straight; // a part not in the set
+        Assert.Contains("value=3", Run("key b", "show PartSelectDropdown"));
         Assert.Contains("Start(Clone)", Run("choose PartSelectDropdown 1", "click 5 5", "choose PartSelectDropdown 3", "point 4 4", "show Ghost"));
     }
 

@@ -9,6 +9,7 @@ using AltaVex.PartsSets;
 using AltaVex.Run;
 using AltaVex.Space;
 using AltaVex.Utility;
+using AltaVex.Voxels;
 using UnityEngine;
 using Xunit;
 using AltaVex.Player;
@@ -23,9 +24,7 @@ public class LibraryTests
     // space for every direction. A part off the floor rests on BuildingBlock2x2 columns if 2x2,
     // else on two BuildingBlock1x2 columns under its input and output ends: so the straight is 3
     // long (a 1-long one would put both columns in one cell). The switchable curve turns left, or
-    // right when switched; the ramp climbs one level. Large counts keep every part available: a run
-    // block at its limit drops out of GetRunBlocksPlacedCount, and a building block removed at its
-    // limit joins the run blocks (PieceSetManager.RemovePiece).
+    // right when switched; the ramp climbs one level. Large counts keep every part available.
     static GardevelPartSOold Old(string name, PieceCategory category, Vector3Int size, Vector3Int output, Dir outputDir) =>
         ScriptableObject.CreateInstance<GardevelPartSOold>().Set("nameString", name).Set("pieceCategory", category)
             .Set("sizeX", size.x).Set("sizeY", size.y).Set("sizeZ", size.z).Set("switchable", category == PieceCategory.Curve)
@@ -82,6 +81,15 @@ public class LibraryTests
         Assert.Equal(items.Select(Key), Generate(16, 7, 5).Reverse().Select(Key));
         // An 8x8 floor cannot hold 26 run blocks: every try fails.
         Assert.Null(Generate(8, 7, 3));
+
+        // Parts at their limit: the terminals still count as placed, and a building block removed
+        // at its limit stays out of the run blocks.
+        var limited = new PieceSetManager(ScriptableObject.CreateInstance<PieceSetSO>().Set("pieces", new List<PieceSetObject>
+            { new PieceSetObject { gardevelPartSO = Terminal, count = 2 }, new PieceSetObject { gardevelPartSO = Block1x2, count = 1 } }));
+        foreach (var part in new[] { Terminal, Terminal, Block1x2 }) limited.AddPiece(part);
+        limited.RemovePiece(Block1x2);
+        Assert.Equal(2, limited.GetRunBlocksPlacedCount());
+        Assert.Empty(limited.GetAvailableRunBlocks());
     }
 
     [Fact]
@@ -124,6 +132,7 @@ public class LibraryTests
         Assert.Equal((1L << 36) - 1, volume.GetCell(Vector3Int.zero, Rotation.R0).cellBitmap);
         Assert.Equal(1L << (1 + 2 * 3 + 1 * 9), volume.GetCell(Vector3Int.right, Rotation.R0).cellBitmap); // bit x + 3z + 9y
         Assert.Equal(1L << (2 + 1 * 3 + 1 * 9), volume.GetCell(Vector3Int.zero, Rotation.R1).cellBitmap);
+        Assert.Equal(3L, new VolumeCell(1).Combine(new VolumeCell(2)).cellBitmap);
     }
 
     [Fact]

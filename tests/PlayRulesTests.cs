@@ -106,6 +106,7 @@ public class PlayRulesTests
         var lone = Place(wrong, assets.Straight, p, Rotation.R0);
         Place(wrong, assets.Start, p + x * 2, Rotation.R0);
         Assert.False(lone.GetConnector(1).IsConnected);
+        Assert.Empty(lone.GetConnector(1).GetCounterConnectorPartTransforms(assets.Floor)); // no placement fits
     }
 
     static RunConnector Run(LogicPart part, int index) => (RunConnector)part.GetConnector(index);
@@ -195,6 +196,12 @@ public class PlayRulesTests
         player.Execute("key 1");
         player.Execute("frames 1");
         Assert.Empty(Balls());
+
+        // A ball prefab stored elsewhere still leaves from the launcher.
+        var prefab = new GameObject("BallPrefab");
+        prefab.AddComponent<Rigidbody>();
+        spawnerA.Set("ballPrefab", prefab.AddComponent<Ball>());
+        AssertVector(spawnerA.transform.position, spawnerA.SpawnBall(2).transform.position);
     }
 
     static void AssertVector(Vector3 expected, Vector3 actual) =>

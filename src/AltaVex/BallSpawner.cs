@@ -14,9 +14,9 @@ namespace AltaVex {
         }
 
         public Ball SpawnBall(float startingVelocity) {
-            // Instantiating under the spawner with world position kept, then detaching, places the
-            // ball at the launcher without inheriting later movement.
-            Ball newBall = Instantiate(ballPrefab, transform, true);
+            // Instantiating under the spawner with the prefab's position taken as local, then
+            // detaching, places the ball at the launcher without inheriting later movement.
+            Ball newBall = Instantiate(ballPrefab, transform, false);
             newBall.transform.parent = null;
 
             newBall.gameObject.SetActive(true);

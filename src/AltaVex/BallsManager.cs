@@ -58,7 +58,9 @@ namespace AltaVex {
 
         private void DestroyBalls() {
             while (ballsQueue.Count > 0) {
-                Destroy(ballsQueue.Dequeue().gameObject);
+                Ball ballToDestroy = ballsQueue.Dequeue();
+                if (ballToDestroy != null)
+                    Destroy(ballToDestroy.gameObject);
             }
         }
     }

@@ -23,6 +23,7 @@ namespace AltaVex
 
             InputManager.Instance.PointerOverUIChanged += (object o, bool e) => HandleCursorChoosing();
             InputManager.Instance.OnHoldChanged += (object o, bool e) => HandleCursorChoosing();
+            gameStateManager.GameStateChanged += (object o, GameStates.GameState e) => HandleCursorChoosing();
 
         }
 

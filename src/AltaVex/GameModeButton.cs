@@ -26,8 +26,7 @@ namespace AltaVex
                     gameStateManager.SetEditorMode();
                 });
 
-            // Subscribed but never removed, so the manager keeps this button alive after it is
-            // destroyed.
+            // Removed again in OnDestroy, so the manager does not keep a destroyed button.
             gameStateManager.GameStateChanged += HandleGameStateChange;
 
             if (gameStatesActiveList.Contains(gameStateManager.CurrentState))
@@ -35,6 +34,11 @@ namespace AltaVex
                 Select();
             }
 
+        }
+
+        private void OnDestroy()
+        {
+            GameManager.Instance.GameStateManager.GameStateChanged -= HandleGameStateChange;
         }
 
         private void HandleGameStateChange(object sender, GameState e)

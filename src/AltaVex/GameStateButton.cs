@@ -33,6 +33,11 @@ namespace AltaVex
             }
         }
 
+        private void OnDestroy()
+        {
+            GameManager.Instance.GameStateManager.GameStateChanged -= HandleGameStateChange;
+        }
+
         private void HandleGameStateChange(object sender, GameState e)
         {
             if (e == gameStateButtonValue)

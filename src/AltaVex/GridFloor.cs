@@ -16,8 +16,9 @@ namespace AltaVex {
         }
 
         void Update() {
-            // Resized every frame rather than on a size event.
-            HandleOnSizeChanged(null, System.EventArgs.Empty);
+            // Resized every frame rather than on a size event, once a grid is assigned.
+            if (grid != null)
+                HandleOnSizeChanged(null, System.EventArgs.Empty);
         }
 
         private void HandleOnSizeChanged(object sender, System.EventArgs e) {

@@ -167,6 +167,7 @@ namespace AltaVex {
             this.transform.localPosition = targetPosition;
 
             isTransformUpdated = true;
+            IsMoving = false;
         }
 
         public void SnapChildTransformToTarget() {
@@ -195,11 +196,10 @@ namespace AltaVex {
             if (isChildTransformUpdated || child == null)
                 return true;
 
-            // && binds tighter than ||, so the wrapped-angle test alone can snap without checking
-            // position. The minus-360 term catches an angle just under 360 matching a 0 target.
+            // The minus-360 term catches an angle just under 360 matching a 0 target.
             if (Vector3.Distance(currentChildPosition, targetChildPosition) < rotationSnapThreshold && 
-                Mathf.Abs(currentChildRotation - targetChildRotation) < rotationSnapThreshold || 
-                Mathf.Abs(currentChildRotation - 360 - targetChildRotation) < rotationSnapThreshold) {
+                (Mathf.Abs(currentChildRotation - targetChildRotation) < rotationSnapThreshold || 
+                Mathf.Abs(currentChildRotation - 360 - targetChildRotation) < rotationSnapThreshold)) {
                 SnapChildTransformToTarget();
                 return true;
             }
@@ -247,8 +247,7 @@ namespace AltaVex {
             }
 
             if (!isMoving) {
-                // Sets the field directly, so StartedMoving is not raised here.
-                isMoving = true;
+                IsMoving = true;
             }
 
             currentPosition = Vector3.SmoothDamp(currentPosition, targetPosition, ref currentPositionVelocity, positionDuration);

@@ -135,9 +135,9 @@ namespace AltaVex
             }
             else if (gameStateManager.CurrentState == GameStates.GameState.Removing)
             {
-                if (e.gridObject != null)
+                if (e.gridObject != null && e.gridObject.TryGetComponent<GridObjectController>(out var controller))
                 {
-                    gridModel.Remove(e.gridObject.GetComponent<GridObjectController>().LogicPart);
+                    gridModel.Remove(controller.LogicPart);
                 }
             }
             else if(gameStateManager.CurrentState == GameStates.GameState.Playing)

@@ -71,9 +71,9 @@ namespace AltaVex
             {
                 var currentIndex = parts.IndexOf(currentPart);
 
-                // Wraps from first to last; a current part not in the set gives -1, which would
-                // index out of range.
-                currentIndex = currentIndex == 0 ? parts.Count - 1 : currentIndex - 1;
+                // Wraps from first to last; a current part not in the set gives -1, which also
+                // moves to the last part.
+                currentIndex = currentIndex <= 0 ? parts.Count - 1 : currentIndex - 1;
 
                 selectionManager.Part = parts[currentIndex];
             }

@@ -132,12 +132,13 @@ namespace AltaVex.Connectors
         }
 
         /// <summary>
-        /// Asks the other part which placements of it fit this connector's type and rotation.
+        /// Asks the other part which placements of it fit this connector's type and rotation; none
+        /// fit gives an empty list.
         /// </summary>
         public IList<CounterConnectorPartTransform> GetCounterConnectorPartTransforms(PartSO counterConnectorPart)
         {
             return counterConnectorPart.CounterConnectorPartTransformsData.GetCounterConnectorPartTransforms(
-                    ConnectorData.ConnectorType, ConnectorData.Rotation).PartTransforms;
+                    ConnectorData.ConnectorType, ConnectorData.Rotation)?.PartTransforms ?? Array.Empty<CounterConnectorPartTransform>();
         }
 
     }

@@ -93,8 +93,9 @@ namespace AltaVex.Connectors
 
         public void OnPointerDown(PointerEventData eventData)
         {
-            // Clicks on connectors the selected part cannot attach to are ignored.
-            if (GameManager.Instance.SelectionManager.Part.CounterConnectorPartTransformsData.GetCounterConnectorPartTransforms(connector.ConnectorData.ConnectorType, connector.ConnectorData.Rotation) == null)
+            // Outside removing, a click on a connector is ignored when no part is chosen or the
+            // chosen part cannot attach to it.
+            if (!GameManager.Instance.GameStateManager.IsCurrentState(GameState.Removing) && GameManager.Instance.SelectionManager.Part?.CounterConnectorPartTransformsData.GetCounterConnectorPartTransforms(connector.ConnectorData.ConnectorType, connector.ConnectorData.Rotation) == null)
             {
                 return;
             }

@@ -29,8 +29,8 @@ namespace AltaVex.UI
                 OnValueChanged(value.NextRotation());
             });
 
-            // Shows R0 before the first click, so value is never unset when a click reads it.
-            UpdateSelectedOption(Rotation.R0);
+            // Shows the rotation already set, R0 unless a controller set another before Start.
+            UpdateSelectedOption(value);
         }
     }
 }

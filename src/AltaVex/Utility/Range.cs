@@ -61,10 +61,10 @@ namespace AltaVex.Utility
         {
             if (r1.Min <= r2.Min)
             {
-                return new Range(r2.Min, r1.Max - r2.Min);
+                return new Range(r2.Min, Math.Min(r1.Max, r2.Max) - r2.Min);
             }else
             {
-                return new Range(r1.Min, r2.Max - r1.Min);
+                return new Range(r1.Min, Math.Min(r1.Max, r2.Max) - r1.Min);
             }
         }
 

@@ -53,8 +53,8 @@ namespace AltaVex.Voxels
 
         public static VolumeCell Combine(this VolumeCell a, VolumeCell b)
         {
-            // This ANDs the bitmaps, so it keeps only the voxels both cells share.
-            return new VolumeCell(a.cellBitmap & b.cellBitmap);
+            // ORs the bitmaps, so it keeps the voxels of both cells.
+            return new VolumeCell(a.cellBitmap | b.cellBitmap);
         }
     }
 }
